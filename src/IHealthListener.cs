@@ -1,0 +1,4 @@
+public interface IHealthListener
+{
+	void HealthChanged(Health health);
+}

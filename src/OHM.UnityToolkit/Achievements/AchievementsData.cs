@@ -1,0 +1,9 @@
+using System;
+
+namespace OHM.UnityToolkit.Achievements
+{
+	[Serializable]
+	public class AchievementsData
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace OHM.UnityToolkit
+{
+	public class Button : UnityEngine.UI.Button
+	{
+	}
+}

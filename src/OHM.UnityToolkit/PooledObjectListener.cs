@@ -1,0 +1,8 @@
+namespace OHM.UnityToolkit
+{
+	public interface PooledObjectListener
+	{
+		void OnRelease();
+		void OnReset();
+	}
+}

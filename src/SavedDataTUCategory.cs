@@ -1,0 +1,6 @@
+public enum SavedDataTUCategory
+{
+	CURRENCY,
+	BEST_SCORE_DEFAULT,
+	NO_AD
+}
