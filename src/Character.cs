@@ -98,6 +98,9 @@ public class Character : MonoBehaviour {
     }
 
     public void Setup(CoreGameDef def) {
+        // A pooled character comes back from its last run: alive, and holding nothing.
+        dead = false;
+        currentGrabed = null;
         scorer.Reset(def);
         SetInvalidDirection();
     }
