@@ -98,9 +98,11 @@ public class Character : MonoBehaviour {
     }
 
     public void Setup(CoreGameDef def) {
-        // A pooled character comes back from its last run: alive, and holding nothing.
+        // A pooled character comes back from its last run: alive, holding nothing, and free to
+        // grab again the hold it last held.
         dead = false;
         currentGrabed = null;
+        previousGrabbed = null;
         scorer.Reset(def);
         SetInvalidDirection();
     }
