@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using OHM.UnityToolkit;
+using OHM.UnityToolkit.UI;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,12 @@ public class JobTests : GameTest
 
 		Assert.True(Find<GameOverArea>().transform.position.y > 10);
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TileZone>(), t => t.tile.name == "StartTile(Clone)");
+		Assert.True(Character.Alive);
+
+		Do("wait 10");
+
+		Assert.False(Character.Alive);
+		Assert.Equal(new[] { "GameOver" }, Menus());
 	}
 
 	[Fact]
@@ -133,6 +140,9 @@ public class JobTests : GameTest
 		Assert.Contains("+20", popups);
 		Assert.Contains("+40", popups);
 		Assert.Contains("Perfect!", popups);
+		UIAlignToWorldPosition popup = UnityEngine.Object.FindObjectsOfType<UIAlignToWorldPosition>().Last();
+		Assert.InRange((popup.targetPosition - Character.transform.position).magnitude, 0, 1.5f);
+		Assert.Equal(Camera.main.WorldToScreenPoint(popup.targetPosition), popup.transform.position);
 	}
 
 	[Fact]
