@@ -25,6 +25,17 @@ public abstract class GameTest : IDisposable
 		StandIn.Frame(Program.FrameTime);
 	}
 
+	/// <summary>Launches anew over a save file that holds this best score.</summary>
+	protected void LaunchWithBest(int best)
+	{
+		scene.Destroy();
+		SavedData data = new SavedData();
+		data.inventory.SetCount(SavedDataTUType.BEST_SCORE_DEFAULT, best);
+		Directory.CreateDirectory(saveDir);
+		File.WriteAllText(Path.Combine(saveDir, "SavedData.json"), JsonUtility.ToJson(data));
+		Launch();
+	}
+
 	public void Dispose()
 	{
 		scene.Destroy();

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using OHM.UnityToolkit;
 using OHM.UnityToolkit.UI;
@@ -11,12 +10,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void LaunchShowsTheSavedBestAndTheVersion()
 	{
-		scene.Destroy();
-		SavedData data = new SavedData();
-		data.inventory.SetCount(SavedDataTUType.BEST_SCORE_DEFAULT, 42);
-		Directory.CreateDirectory(saveDir);
-		File.WriteAllText(Path.Combine(saveDir, "SavedData.json"), JsonUtility.ToJson(data));
-		Launch();
+		LaunchWithBest(42);
 
 		Do("wait 0.1");
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using OHM.UnityToolkit;
 using OHM.UnityToolkit.Pooling;
@@ -215,12 +214,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void ALowerScoreKeepsTheSavedBestAndHidesTheBestMark()
 	{
-		scene.Destroy();
-		SavedData data = new SavedData();
-		data.inventory.SetCount(SavedDataTUType.BEST_SCORE_DEFAULT, 500);
-		Directory.CreateDirectory(saveDir);
-		File.WriteAllText(Path.Combine(saveDir, "SavedData.json"), JsonUtility.ToJson(data));
-		Launch();
+		LaunchWithBest(500);
 
 		Do("click Play");
 		Do("drag 540 900 140 490");
