@@ -135,7 +135,7 @@ public class JobTests : GameTest
 		Assert.Contains("+40", popups);
 		Assert.Contains("Perfect!", popups);
 		UIAlignToWorldPosition popup = UnityEngine.Object.FindObjectsOfType<UIAlignToWorldPosition>().Last();
-		Assert.InRange((popup.targetPosition - Character.transform.position).magnitude, 0, 1.5f);
+		Assert.Equal(Character.transform.position.y + 1, popup.targetPosition.y, 2);
 		Assert.Equal(Camera.main.WorldToScreenPoint(popup.targetPosition), popup.transform.position);
 	}
 
