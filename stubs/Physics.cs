@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: rigidbodies, box colliders, contacts and raycasts; no collision
-// response and no joints are simulated.
+// Stand-in for the Unity engine: bodies, box colliders, contacts, raycasts; no collision response or joints.
 using System.Collections.Generic;
 using System.Linq;
 

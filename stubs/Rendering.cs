@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: renderers, effects and animation components that keep their
-// state and draw or play nothing.
+// Stand-in for the Unity engine: renderers, effects and animations that keep state, draw and play nothing.
 using System.Collections.Generic;
 using System.Linq;
 
