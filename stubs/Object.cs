@@ -79,7 +79,7 @@ namespace UnityEngine {
         internal static IEnumerable<FieldInfo> SerializedFields(Type type) {
             for (; type != null && type != typeof(Object); type = type.BaseType) {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)))) {
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))) {
                         yield return f;
                     }
                 }
