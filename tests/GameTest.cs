@@ -28,7 +28,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>Launches anew over a save file that holds this best score.</summary>
 	protected void LaunchWithBest(int best)
 	{
-		scene.Destroy();
+		Unload();
 		SavedData data = new SavedData();
 		data.inventory.SetCount(SavedDataTUType.BEST_SCORE_DEFAULT, best);
 		Directory.CreateDirectory(saveDir);
@@ -36,9 +36,16 @@ public abstract class GameTest : IDisposable
 		Launch();
 	}
 
+	/// <summary>Destroys the scene, at the end of a frame.</summary>
+	protected void Unload()
+	{
+		UnityEngine.Object.Destroy(scene.Root);
+		StandIn.Frame(0);
+	}
+
 	public void Dispose()
 	{
-		scene.Destroy();
+		Unload();
 		if (Directory.Exists(saveDir))
 		{
 			Directory.Delete(saveDir, true);

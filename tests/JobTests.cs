@@ -215,7 +215,7 @@ public class JobTests : GameTest
 		Assert.Equal(score.ToString(), Text("GameOverScore"));
 		Assert.Equal("Best!", Text("Best"));
 
-		scene.Destroy();
+		Unload();
 		Launch();
 		Do("wait 0.1");
 
