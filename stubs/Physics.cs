@@ -34,8 +34,8 @@ namespace UnityEngine {
             for (int i = 0; i < 8; i++) {
                 var corner = transform.TransformPoint(center + Vector3.Scale(size * 0.5f,
                     new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
-                min = new Vector3(Mathf.Min(min.x, corner.x), Mathf.Min(min.y, corner.y), Mathf.Min(min.z, corner.z));
-                max = new Vector3(Mathf.Max(max.x, corner.x), Mathf.Max(max.y, corner.y), Mathf.Max(max.z, corner.z));
+                min = Physics.Min(min, corner);
+                max = Physics.Max(max, corner);
             }
             return (min, max);
         }
@@ -117,8 +117,8 @@ namespace UnityEngine {
             }
             foreach (var (a, b) in touching) {
                 if (!now.ContainsKey((a, b)) && (a.isTrigger || b.isTrigger) && Live(a) && Live(b)) {
-                    Send(a, b, "OnTriggerExit", b);
-                    Send(b, a, "OnTriggerExit", a);
+                    Send(a, "OnTriggerExit", b);
+                    Send(b, "OnTriggerExit", a);
                 }
             }
             touching = new HashSet<(BoxCollider, BoxCollider)>(now.Keys);
@@ -131,20 +131,20 @@ namespace UnityEngine {
 
         private static void Enter(Body a, Body b) {
             if (a.collider.isTrigger || b.collider.isTrigger) {
-                Send(a.collider, b.collider, "OnTriggerEnter", b.collider);
-                Send(b.collider, a.collider, "OnTriggerEnter", a.collider);
+                Send(a.collider, "OnTriggerEnter", b.collider);
+                Send(b.collider, "OnTriggerEnter", a.collider);
             } else if ((a.body != null && !a.body.isKinematic) || (b.body != null && !b.body.isKinematic)) {
                 var contact = new ContactPoint { point = (Max(a.min, b.min) + Min(a.max, b.max)) * 0.5f };
-                Send(a.collider, b.collider, "OnCollisionEnter", new Collision { gameObject = b.collider.gameObject, contacts = new[] { contact } });
-                Send(b.collider, a.collider, "OnCollisionEnter", new Collision { gameObject = a.collider.gameObject, contacts = new[] { contact } });
+                Send(a.collider, "OnCollisionEnter", new Collision { gameObject = b.collider.gameObject, contacts = new[] { contact } });
+                Send(b.collider, "OnCollisionEnter", new Collision { gameObject = a.collider.gameObject, contacts = new[] { contact } });
             }
         }
 
-        private static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
-        private static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
+        internal static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
+        internal static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
 
         /// <summary>To the collider's object and, when different, to its Rigidbody's object.</summary>
-        private static void Send(BoxCollider to, BoxCollider other, string message, object arg) {
+        private static void Send(BoxCollider to, string message, object arg) {
             var body = to.GetComponentInParent<Rigidbody>();
             foreach (var go in new[] { to.gameObject, body?.gameObject }.Where(g => g != null).Distinct()) {
                 foreach (var behaviour in go.components.OfType<MonoBehaviour>().ToArray()) {
