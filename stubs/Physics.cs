@@ -6,11 +6,23 @@ namespace UnityEngine {
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class Rigidbody : Component {
-        public Vector3 velocity;
+        private Vector3 currentVelocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
+
+        /// <summary>As the engine does, a value that is not a finite number is refused with an error.</summary>
+        public Vector3 velocity {
+            get => currentVelocity;
+            set {
+                if (float.IsFinite(value.x) && float.IsFinite(value.y) && float.IsFinite(value.z)) {
+                    currentVelocity = value;
+                } else {
+                    System.Console.Error.WriteLine("Rigidbody.velocity assign attempt for '" + name + "' is not valid. Input velocity is " + value + ".");
+                }
+            }
+        }
 
         public void AddForce(Vector3 force, ForceMode mode) {
             if (!isKinematic) {
