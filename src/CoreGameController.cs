@@ -57,6 +57,7 @@ public class CoreGameController : MonoBehaviour
 
     public void Quit()
     {
+        Character.scorer.Stop();
         pauseController.StopGame();
     }
 
