@@ -266,18 +266,30 @@ public class JobTests : GameTest
 		Assert.Equal(75 + startGrab + 20, Character.scorer.Score);
 	}
 
-	[Fact]
-	public void RestartFromThePauseStartsANewLevelAtOnce()
+	/// <summary>
+	/// Restart starts the new run at once, Quit goes back to the main menu; either way the next run
+	/// drops onto the start hold and climbs from a fresh score, and a restart scores that drop too.
+	/// </summary>
+	[Theory]
+	[InlineData("click Restart", "wait 0.1", "CoreGameUI", 10)]
+	[InlineData("click Quit", "click Play", "MainMenu", 0)]
+	public void RestartOrQuitFromThePauseStartsANewLevelThatPlays(string command, string next, string menu, int startGrab)
 	{
 		Do("click Play");
 		Climb(2);
 		Do("click Pause");
 
-		Do("click Restart");
+		Do(command);
 
-		Assert.Equal(new[] { "CoreGameUI" }, Menus());
+		Assert.Equal(new[] { menu }, Menus());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(2.5f, Character.transform.position.y);
-		Assert.True(scene.CoreGame.Started);
+		Assert.Equal(menu == "CoreGameUI", scene.CoreGame.Started);
+		Do(next);
+		Do("wait 0.5");
+		Climb(1);
+		Assert.True(Character.Alive);
+		Assert.Equal(7.5f, Character.transform.position.y);
+		Assert.Equal(75 + startGrab + 20, Character.scorer.Score);
 	}
 }
