@@ -152,6 +152,10 @@ public class RuleTests : GameTest
 		return projectile;
 	}
 
+	/// <summary>
+	/// Movers run on the game's clock, so one leg of the way, whatever its phase, spans half of it
+	/// at least.
+	/// </summary>
 	[Fact]
 	public void AMirroredTileFlipsItsMoversAndTurnsItsParticles()
 	{
@@ -163,9 +167,14 @@ public class RuleTests : GameTest
 		Mover mover = tile.GetComponentInChildren<Mover>();
 		float start = mover.transform.position.x;
 
-		Do("wait 0.5");
+		float[] offsets = Enumerable.Range(0, 60).Select(i =>
+		{
+			StandIn.Frame(Program.FrameTime);
+			return mover.transform.position.x - start;
+		}).ToArray();
 
-		Assert.InRange(mover.transform.position.x - start, 0.05f, 1f);
+		Assert.All(offsets, offset => Assert.InRange(offset, -0.001f, 1.001f));
+		Assert.True(offsets.Max() - offsets.Min() > 0.4f);
 		Assert.Equal(Quaternion.Euler(0, 0, 180), tile.GetComponentInChildren<NegativeScaleParticles>().transform.localRotation);
 	}
 
