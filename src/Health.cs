@@ -1,7 +1,8 @@
 using System;
+using OHM.UnityToolkit;
 using UnityEngine;
 
-public class Health : MonoBehaviour
+public class Health : MonoBehaviour, PooledObjectListener
 {
 	[SerializeField] private bool invincible;
 	[SerializeField] private int initialHealth;
@@ -15,7 +16,7 @@ public class Health : MonoBehaviour
 
 	public void Start()
 	{
-		CurrentHealth = initialHealth;
+		OnReset();
 	}
 
 	public void TakeDamage(int damage)
@@ -34,5 +35,17 @@ public class Health : MonoBehaviour
 		{
 			l.HealthChanged(this);
 		}
+	}
+
+	public void OnRelease()
+	{
+	}
+
+	/// <summary>
+	/// A pooled object comes back at full health, because Start runs only once per instance.
+	/// </summary>
+	public void OnReset()
+	{
+		CurrentHealth = initialHealth;
 	}
 }

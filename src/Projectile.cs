@@ -1,7 +1,8 @@
+using OHM.UnityToolkit;
 using OHM.UnityToolkit.Pooling;
 using UnityEngine;
 
-public class Projectile : MonoBehaviour, IGrabListener
+public class Projectile : MonoBehaviour, IGrabListener, PooledObjectListener
 {
 	public Vector3 moveSpeed;
 	public DeadlyObstacle obs;
@@ -9,8 +10,8 @@ public class Projectile : MonoBehaviour, IGrabListener
 	protected bool active = true;
 
 	/// <summary>
-	/// A grabbed projectile stops being deadly; on release it flies opposite to the release
-	/// direction.
+	/// A grabbed projectile stops being deadly until the pool hands it back; on release it flies
+	/// opposite to the release direction.
 	/// </summary>
 	public void OnGrab(Vector3 position)
 	{
@@ -22,7 +23,7 @@ public class Projectile : MonoBehaviour, IGrabListener
 	{
 		if(obs != null)
 		{
-			GameObject.Destroy(obs);
+			obs.gameObject.SetActive(false);
 		}
 	}
 
@@ -46,5 +47,18 @@ public class Projectile : MonoBehaviour, IGrabListener
 	public void Update()
 	{
 		transform.position += moveSpeed * Time.deltaTime;	
+	}
+
+	public void OnRelease()
+	{
+	}
+
+	public void OnReset()
+	{
+		active = true;
+		if(obs != null)
+		{
+			obs.gameObject.SetActive(true);
+		}
 	}
 }

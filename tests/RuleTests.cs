@@ -135,8 +135,8 @@ public class RuleTests : GameTest
 		Do("wait 0.1");
 
 		Assert.Equal(Vector3.up, thrown.moveSpeed);
-		Assert.True(thrown.obs == null);
-		Assert.True(target.obs == null);
+		Assert.False(thrown.obs.gameObject.activeSelf);
+		Assert.False(target.obs.gameObject.activeSelf);
 
 		spawner.GetComponent<Health>().TakeDamage(1);
 		int count = spawner.transform.parent.GetComponentsInChildren<Projectile>().Length;
@@ -191,6 +191,51 @@ public class RuleTests : GameTest
 		Assert.False(oneShot.CanGrab());
 		Do("wait 0.6");
 		Assert.True(oneShot == null);
+	}
+
+	[Fact]
+	public void ABrokenHoldComesBackWholeAfterARestart()
+	{
+		ForceTile("BreakableTile");
+		Do("click Play");
+		Climb(1);
+		Do("drag 540 900 540 500");
+		Do("wait 0.6");
+		GrabObject hold = Find<GrabObject>("BreakableHold");
+		Assert.False(hold.GetComponent<Health>().Alive);
+
+		Do("click Restart");
+
+		Assert.True(hold.gameObject.activeInHierarchy);
+		Assert.True(hold.GetComponent<Health>().Alive);
+		Assert.Equal("Alive", hold.GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
+	}
+
+	/// <summary>
+	/// Spawned in the first tile above the start, before its spawner fires, the thrown projectile
+	/// goes back to the pool last on a Restart, so the new run's first shot is that instance.
+	/// </summary>
+	[Fact]
+	public void AThrownProjectileComesBackDeadlyAfterARestart()
+	{
+		ForceTile("HazardsTile");
+		StandIn.Frame(Program.FrameTime);
+		Projectile thrown = Spawn(Find<ProjectilesSpawner>());
+		thrown.OnGrab(Vector3.zero);
+		thrown.OnReleaseGrab(Vector3.down);
+		Do("click Play");
+
+		Do("click Restart");
+		Do("wait 3.1");
+		Assert.True(thrown.gameObject.activeInHierarchy);
+		Projectile other = Spawn(Find<ProjectilesSpawner>());
+		thrown.transform.position = other.transform.position;
+		Do("wait 0.1");
+
+		Assert.True(other.obs.gameObject.activeSelf);
+		thrown.transform.position = Character.transform.position;
+		Do("wait 0.1");
+		Assert.False(Character.Alive);
 	}
 
 	[Fact]
