@@ -79,6 +79,17 @@ public abstract class GameTest : IDisposable
 		scene.CoreGame.Reset();
 	}
 
+	/// <summary>Climbs onto the hold of a BreakableTile, and so breaks it.</summary>
+	protected GrabObject GrabBreakableHold()
+	{
+		ForceTile("BreakableTile");
+		Do("click Play");
+		Climb(1);
+		Do("drag 540 900 540 500");
+		Do("wait 0.6");
+		return Find<GrabObject>("BreakableHold");
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();

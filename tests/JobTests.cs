@@ -105,12 +105,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void TouchingAHoldGrabsItAndDamagesABreakableHold()
 	{
-		ForceTile("BreakableTile");
-		Do("click Play");
-		Climb(1);
-		Do("drag 540 900 540 500");
-		Do("wait 0.6");
-		GrabObject hold = Find<GrabObject>("BreakableHold");
+		GrabObject hold = GrabBreakableHold();
 
 		Assert.Equal(hold.transform.position, Character.transform.position);
 		Assert.False(hold.GetComponent<Health>().Alive);

@@ -196,12 +196,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void ABrokenHoldComesBackWholeAfterARestart()
 	{
-		ForceTile("BreakableTile");
-		Do("click Play");
-		Climb(1);
-		Do("drag 540 900 540 500");
-		Do("wait 0.6");
-		GrabObject hold = Find<GrabObject>("BreakableHold");
+		GrabObject hold = GrabBreakableHold();
 		Assert.False(hold.GetComponent<Health>().Alive);
 
 		Do("click Restart");
