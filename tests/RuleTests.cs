@@ -178,19 +178,44 @@ public class RuleTests : GameTest
 		Assert.Equal(Quaternion.Euler(0, 0, 180), tile.GetComponentInChildren<NegativeScaleParticles>().transform.localRotation);
 	}
 
+	/// <summary>
+	/// The lowest tile of the level after a Restart is the one that the last run climbed first.
+	/// </summary>
 	[Fact]
-	public void AnAutoRebounceHoldBouncesOnAndAOneShotHoldVanishes()
+	public void AnAutoRebounceHoldBouncesOntoTheHoldAboveInEveryRun()
 	{
 		ForceTile("BounceTile");
 		Do("click Play");
-		Climb(2);
-		GrabObject oneShot = Find<GrabObject>("OneShotHold");
+		Climb(3);
+		Assert.Equal(27.5f, Character.transform.position.y);
 
-		Assert.Equal(oneShot.transform.position, Character.transform.position);
+		Do("click Restart");
+		Do("wait 0.5");
+		Climb(2);
+
+		Assert.Equal(17.5f, Character.transform.position.y);
+	}
+
+	[Fact]
+	public void ACaughtProjectileIsThrownAndComesBackDeadlyAfterItsDelay()
+	{
+		ForceTile("HazardsTile");
+		Do("click Play");
+		Do("wait 0.5");
 		Do("drag 540 900 540 500");
-		Assert.False(oneShot.CanGrab());
+		Projectile caught = Spawn(Find<ProjectilesSpawner>());
+		caught.transform.position = Character.transform.position + new Vector3(0, 1, 0);
+		Do("wait 0.3");
+		Assert.Equal(caught.transform.position, Character.transform.position);
+
+		Do("drag 540 900 540 500");
+		Assert.False(caught.GetComponent<GrabObject>().CanGrab());
 		Do("wait 0.6");
-		Assert.True(oneShot == null);
+		Assert.False(caught.gameObject.activeInHierarchy);
+		Do("wait 3");
+
+		Assert.True(caught.gameObject.activeInHierarchy);
+		Assert.True(caught.obs.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
