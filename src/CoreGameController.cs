@@ -107,8 +107,10 @@ public class CoreGameController : MonoBehaviour
         // releases it along with the level.
         Character = PoolsManager.InstantiatePrefab(characterPrefab, instanceCont);
         Character.gameObject.SetActive(true);
-        // Listeners are added on every Reset, so a pooled Character that is reused may carry
-        // listeners from earlier runs.
+        // A pooled Character that is reused still holds the listeners of its earlier runs, so they
+        // are removed before they are added again.
+        Character.onDie.RemoveListener(onCharacDie);
+        Character.onGrab.RemoveListener(onCharacGrab);
         Character.onDie.AddListener(onCharacDie);
         Character.onGrab.AddListener(onCharacGrab);
         
