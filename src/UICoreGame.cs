@@ -37,8 +37,10 @@ public class UICoreGame : UIMenu
 			PoolsManager.ReleaseObject(child.gameObject);
 		}
 
-		// Listeners are added on each Show and never removed here.
+		// The listeners of an earlier show are removed before they are added again.
+		appController.coreGame.Character.scorer.onPerfectGrabScore.RemoveListener(OnPerfect);
 		appController.coreGame.Character.scorer.onPerfectGrabScore.AddListener(OnPerfect);
+		appController.coreGame.onGameEnded.RemoveListener(OnEnd);
 		appController.coreGame.onGameEnded.AddListener(OnEnd);
 	}
 

@@ -259,6 +259,12 @@ public class JobTests : GameTest
 		Assert.True(Character.Alive);
 		Assert.Equal(7.5f, Character.transform.position.y);
 		Assert.Equal(75 + startGrab + 20, Character.scorer.Score);
+
+		int ended = 0;
+		scene.CoreGame.onGameEnded.AddListener(() => ended++);
+		Do("drag 540 900 140 490");
+		Do("wait 2");
+		Assert.Equal(1, ended);
 	}
 
 	/// <summary>
@@ -286,5 +292,6 @@ public class JobTests : GameTest
 		Assert.True(Character.Alive);
 		Assert.Equal(7.5f, Character.transform.position.y);
 		Assert.Equal(75 + startGrab + 20, Character.scorer.Score);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "Perfect!");
 	}
 }
