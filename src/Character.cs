@@ -197,11 +197,12 @@ public class Character : MonoBehaviour {
             Destroy(currentGrabJoint);
         }
 
+        // Dynamic first: a kinematic body ignores the velocity it is given.
+        body.isKinematic = false;
         // Carries over part of the velocity measured in Update before the impulse is added.
         body.velocity = velocity * keepVelocityRatio;
 
         idle = false;
-        body.isKinematic = false;
         sight.SetInvalid();
         if (currentGrabed != null) {
             currentGrabed.grabObj.Release(direction);
@@ -385,7 +386,7 @@ public class Character : MonoBehaviour {
         if (currentGrabed.grabObj.GetComponent<AutoRebounce>()) {
             Vector3 dir = currentGrabed.transform.right;
             // Mirrored holds, with negative x scale, bounce the other way.
-            if (currentGrabable.grabObj.transform.lossyScale.x > 0) {
+            if (currentGrabed.grabObj.transform.lossyScale.x > 0) {
                 dir = -dir;
             }
             ForceJump(dir);
@@ -431,9 +432,9 @@ public class Character : MonoBehaviour {
         deltaUpdateAdvance = Mathf.Clamp01(deltaUpdateAdvance + Time.deltaTime * characDirSpeed);
         currentVisualDelta = Mathf.Lerp(prevVisualDelta, targetVisualDelta, deltaUpdateAdvance);
         
-        dirUpdateAdvance = Mathf.Clamp01(deltaUpdateAdvance + Time.deltaTime * characDirSpeed);
+        dirUpdateAdvance = Mathf.Clamp01(dirUpdateAdvance + Time.deltaTime * characDirSpeed);
         if (targetVisualDir != prevVisualDir) {
-            currentVisualDir = Quaternion.Lerp(prevVisualDir, targetVisualDir, deltaUpdateAdvance);
+            currentVisualDir = Quaternion.Lerp(prevVisualDir, targetVisualDir, dirUpdateAdvance);
         }
 
         var forward = currentVisualDir * Vector3.back; 
