@@ -65,10 +65,11 @@ public class Mover : MonoBehaviour, PooledObjectListener
 			usedDelta.x *= -1;
 		}
 
-		// The current position becomes the start point, so OnReset must run after the object is
-		// placed.
+		// The current position becomes the start point, and the cycle starts from it now, so
+		// OnReset must run after the object is placed.
 		this.p1 = transform.position;
 		this.p2 = ComputeP2(usedDelta);
+		this.startTime = Time.time;
 
 		float d = (p2 - p1).magnitude;
 		float speed = UniqueInstance<CoreConstantsProvider>.Instance.constants.defaultMoversSpeed * speedRatio;
