@@ -153,7 +153,7 @@ public class RuleTests : GameTest
 	}
 
 	/// <summary>
-	/// Movers run on the game's clock, so one leg of the way, whatever its phase, spans half of it
+	/// A mover runs from its start point once reset, so one second of its way spans half of its leg
 	/// at least.
 	/// </summary>
 	[Fact]
