@@ -238,7 +238,7 @@ public class JobTests : GameTest
 		Assert.False(scene.CoreGame.pauseController.Paused);
 	}
 
-	/// <summary>A restarted run scores its drop onto the start hold too.</summary>
+	/// <summary>A restarted run scores its drop onto the start hold too, and its death ends it once.</summary>
 	[Theory]
 	[InlineData("wait 0.1", 0)]
 	[InlineData("click Restart", 10)]
