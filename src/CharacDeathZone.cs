@@ -21,7 +21,7 @@ public class CharacDeathZone : MonoBehaviour {
     /// </summary>
     private void CheckDeath(GameObject go) {
         var destroyer = go.GetComponent<DeadlyObstacle>();
-        if (destroyer != null && destroyer.IsDealdy()) {
+        if (destroyer != null && destroyer.IsDeadly()) {
             character.TriggerDeath();
         }
     }

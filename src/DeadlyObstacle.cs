@@ -12,7 +12,7 @@ public class DeadlyObstacle : MonoBehaviour
 	/// With no Health in the parents, the obstacle is always deadly. Otherwise it is deadly only
 	/// while that Health is alive.
 	/// </summary>
-	public bool IsDealdy()
+	public bool IsDeadly()
 	{
 		return health == null || health.Alive;
 	}

@@ -321,13 +321,13 @@ public class RuleTests : GameTest
 		DeadlyObstacle obstacle = spikes.AddComponent<DeadlyObstacle>();
 		Do("wait 0.1");
 
-		Assert.True(obstacle.IsDealdy());
+		Assert.True(obstacle.IsDeadly());
 		Scene.Set(health, "invincible", true);
 		health.TakeDamage(1);
-		Assert.True(obstacle.IsDealdy());
+		Assert.True(obstacle.IsDeadly());
 		Scene.Set(health, "invincible", false);
 		health.TakeDamage(1);
-		Assert.False(obstacle.IsDealdy());
+		Assert.False(obstacle.IsDeadly());
 		UnityEngine.Object.Destroy(holder);
 	}
 
