@@ -70,7 +70,7 @@ public class Character : MonoBehaviour {
     /// just released.
     /// </summary>
     private GrabArea previousGrabbed;
-    private GrabArea currentGrabed;
+    private GrabArea currentGrabbed;
     private bool idle = true;
     private bool dead;
 
@@ -101,7 +101,7 @@ public class Character : MonoBehaviour {
         // A pooled character comes back from its last run: alive, holding nothing, and free to
         // grab again the hold it last held.
         dead = false;
-        currentGrabed = null;
+        currentGrabbed = null;
         previousGrabbed = null;
         scorer.Reset(def);
         SetInvalidDirection();
@@ -129,7 +129,7 @@ public class Character : MonoBehaviour {
 
     public void TryGrab() {
         if (currentGrabable != null && !dead) {
-            if (currentGrabed == null) {
+            if (currentGrabbed == null) {
                 var grabVector = transform.position - currentGrabable.transform.position;
                 initialGrabDir = grabVector.normalized;
                 initialGrabDist = grabVector.magnitude;
@@ -142,8 +142,8 @@ public class Character : MonoBehaviour {
                 // Disables the grip trigger so no other hold is picked up while attached.
                 gripZone.gameObject.SetActive(false);
                 currentGrabable.grabObj.Grab(transform.position);
-                currentGrabed = currentGrabable;
-                previousGrabbed = currentGrabed;
+                currentGrabbed = currentGrabable;
+                previousGrabbed = currentGrabbed;
 
                 var health = currentGrabable.grabObj.GetComponent<Health>();
                 if (health) {
@@ -152,17 +152,17 @@ public class Character : MonoBehaviour {
 
                 // An auto-rebounce hold leaves the character non-idle, so the player cannot aim
                 // from it.
-                idle = currentGrabed.grabObj.GetComponent<AutoRebounce>() == null;
+                idle = currentGrabbed.grabObj.GetComponent<AutoRebounce>() == null;
                 if (idle) {
                     animator.SetBool("Jump", false);
                 }
 
-                var override_timer = currentGrabed.grabObj.GetComponent<GrabTimer>();
+                var grabTimer = currentGrabbed.grabObj.GetComponent<GrabTimer>();
                 // The grab timer decides whether this grab scores as perfect.
-                if (override_timer != null && override_timer.IsPerfect) {
-                    scorer.ScorePerfectGrab(currentGrabed.grabObj.transform);
+                if (grabTimer != null && grabTimer.IsPerfect) {
+                    scorer.ScorePerfectGrab(currentGrabbed.grabObj.transform);
                 } else {
-                    scorer.ScoreSimpleGrab(currentGrabed.grabObj.transform);
+                    scorer.ScoreSimpleGrab(currentGrabbed.grabObj.transform);
                 }
 
                 SetNewVisualTarget(0, Vector2.zero);
@@ -204,9 +204,9 @@ public class Character : MonoBehaviour {
 
         idle = false;
         sight.SetInvalid();
-        if (currentGrabed != null) {
-            currentGrabed.grabObj.Release(direction);
-            currentGrabed = null;
+        if (currentGrabbed != null) {
+            currentGrabbed.grabObj.Release(direction);
+            currentGrabbed = null;
         }
         gripZone.gameObject.SetActive(true);
         currentGrabables.Clear();
@@ -240,7 +240,7 @@ public class Character : MonoBehaviour {
             if (!IsValidDirectionAngle(direction)) {
                 SetInvalidDirection();
             } else {
-                var ratio = GetDirectionLenghtRatio(direction);
+                var ratio = GetDirectionLengthRatio(direction);
                 SetValidDirection(direction, ratio);
             }
         }
@@ -252,18 +252,18 @@ public class Character : MonoBehaviour {
         return direction.y < 0 && Mathf.Abs(Mathf.Asin(direction.normalized.y)) > Mathf.PI / 8.0f;
     }
 
-    private float GetDirectionLenghtRatio(Vector2 direction) {
+    private float GetDirectionLengthRatio(Vector2 direction) {
         // 1 once the drag reaches minDragLen; a zero minDragLen yields NaN or infinity here.
         return Mathf.Clamp01(direction.magnitude / minDragLen);
     }
 
-    private bool IsValidDirectionLenght(float ratio) {
+    private bool IsValidDirectionLength(float ratio) {
         return ratio >= 1f;
     }
 
     private bool IsValidDirection(Vector2 direction) {
-        var ratio = GetDirectionLenghtRatio(direction);
-        return IsValidDirectionAngle(direction) && IsValidDirectionLenght(ratio);
+        var ratio = GetDirectionLengthRatio(direction);
+        return IsValidDirectionAngle(direction) && IsValidDirectionLength(ratio);
     }
     
     private void UpdateCurrentGrabable() {
@@ -360,18 +360,16 @@ public class Character : MonoBehaviour {
 
     private void UpdateGrabDelta() {
         if (alignOnGrabbed) {
-            if (currentGrabed != null) {
+            if (currentGrabbed != null) {
                 // Progress through the pull to the hold: 0 at grab, above 1 once
                 // grabSpringDuration has passed.
-                var ratio = (Time.time - grabTime) / currentGrabed.grabObj.grabSpringDuration;
+                var ratio = (Time.time - grabTime) / currentGrabbed.grabObj.grabSpringDuration;
 
                 // The curve scales the initial distance, so a curve ending at 0 pulls the
                 // character onto the hold centre.
-                var dist = initialGrabDist * currentGrabed.grabObj.grabSpringCurve.Evaluate(ratio);
+                var dist = initialGrabDist * currentGrabbed.grabObj.grabSpringCurve.Evaluate(ratio);
                 var pos = dist * initialGrabDir;
-                var worldPos = transform.position;
-                worldPos = currentGrabed.transform.position + pos;
-                transform.position = worldPos;
+                transform.position = currentGrabbed.transform.position + pos;
 
                 // fullyGrabbed is never set true here, so this can fire on every later frame while
                 // held.
@@ -383,10 +381,10 @@ public class Character : MonoBehaviour {
     }
 
     private void OnGrabEnded() {
-        if (currentGrabed.grabObj.GetComponent<AutoRebounce>()) {
-            Vector3 dir = currentGrabed.transform.right;
+        if (currentGrabbed.grabObj.GetComponent<AutoRebounce>()) {
+            Vector3 dir = currentGrabbed.transform.right;
             // Mirrored holds, with negative x scale, bounce the other way.
-            if (currentGrabed.grabObj.transform.lossyScale.x > 0) {
+            if (currentGrabbed.grabObj.transform.lossyScale.x > 0) {
                 dir = -dir;
             }
             ForceJump(dir);
