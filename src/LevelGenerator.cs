@@ -19,7 +19,7 @@ public class LevelGenerator : MonoBehaviour
 	private LevelDef def;
 	private Transform spawnCont;
 
-	private readonly List<TileZone> tilesToREmove = new List<TileZone>();
+	private readonly List<TileZone> tilesToRemove = new List<TileZone>();
 	private float nextY;
 	private float currentX;
 	private Dictionary<int, List<TileDefElem>> tilesPoolsByDifficulties;
@@ -98,7 +98,7 @@ public class LevelGenerator : MonoBehaviour
 
 	private void CleanupTiles(float minY)
 	{
-		this.tilesToREmove.Clear();
+		this.tilesToRemove.Clear();
 
 		for(int i=0; i<this.activeTiles.Count; i++)
 		{
@@ -110,12 +110,12 @@ public class LevelGenerator : MonoBehaviour
 			{
 				PoolsManager.ReleaseAllPooledChildren(tile.transform);
 				PoolsManager.ReleaseObject(tile.gameObject);
-				this.tilesToREmove.Add(tile);
+				this.tilesToRemove.Add(tile);
 			}
 		}
 
 		// Removal is deferred so the list is not changed while it is being indexed.
-		foreach(TileZone tile in this.tilesToREmove)
+		foreach(TileZone tile in this.tilesToRemove)
 		{
 			this.activeTiles.Remove(tile);
 		}
@@ -159,14 +159,14 @@ public class LevelGenerator : MonoBehaviour
 	{
 		// Picks the zone with the highest minHeight not above the height; returns null if every
 		// zone starts higher.
-		float minMinHeigh = Single.MinValue;
+		float maxMinHeight = Single.MinValue;
 		DifficultyZone currZone = null;
 
 		foreach (var zone in def.difficultyZones)
 		{
-			if(zone.minHeight <= height && zone.minHeight > minMinHeigh)
+			if(zone.minHeight <= height && zone.minHeight > maxMinHeight)
 			{
-				minMinHeigh = zone.minHeight;
+				maxMinHeight = zone.minHeight;
 				currZone = zone;
 			}
 		}
