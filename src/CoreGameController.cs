@@ -152,10 +152,10 @@ public class CoreGameController : MonoBehaviour
 
     public void TryJump(Vector2 direction)
     {
-        var jumpped = Character.TryJump(direction);
+        var jumped = Character.TryJump(direction);
         // Only the first successful jump starts scoring and the game. Later jumps leave Started as
         // it is.
-        if (jumpped && !Started)
+        if (jumped && !Started)
         {
             Go();
         }
