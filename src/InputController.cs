@@ -37,16 +37,13 @@ public class InputController : MonoBehaviour
 
 		if (valid)
 		{
-			if (valid)
+			if (Input.GetMouseButton(0))
 			{
-				if (Input.GetMouseButton(0))
-				{
-					currentMousePos = cam.ScreenToViewportPoint(Input.mousePosition);
-					
-					Vector2 dir = (currentMousePos - mouseDownPos);
-					
-					coreGame.Character.SetDirection(dir);
-				}
+				currentMousePos = cam.ScreenToViewportPoint(Input.mousePosition);
+				
+				Vector2 dir = (currentMousePos - mouseDownPos);
+				
+				coreGame.Character.SetDirection(dir);
 			}
 
 			// The jump uses the last position held down, not the position at release. If the
