@@ -25,7 +25,7 @@ public class BorderSpawner {
         box.center = new Vector3(parent.transform.position.x + x, parent.transform.position.y, 0);
         box.size = new Vector3(border.deathZoneWidth, height, 10);
         box.isTrigger = true;
-        var obj = go.AddComponent<DeadlyObstacle>();
+        go.AddComponent<DeadlyObstacle>();
     }
 
     private static void SpawnVisuals(System.Random random, float width, float height, float xDirection, Transform parent, BorderDef border) {
@@ -36,7 +36,7 @@ public class BorderSpawner {
         var count = (int)(border.objPerYUnit * height);
         // A height too small to yield one object gives count 0 and deltaY infinite, but the loop
         // then never runs.
-        var deltaY = height / (float) count;
+        var deltaY = height / count;
         var pos = Vector3.zero;
         // Starts half a step above the bottom so objects are evenly centred, e.g. height 10, count
         // 5 gives y = -4, -2, 0, 2, 4.

@@ -18,7 +18,7 @@ public class CameraUtils {
     }
     
     public static float GetFrustumHeightAtZ(Camera cam, float z) {
-        var distance = Mathf.Abs(cam.transform.position.z - z);;
+        var distance = Mathf.Abs(cam.transform.position.z - z);
         // Perspective height h = 2·d·tan(fov/2); with d 10 and fov 90 that is 20.
         var frustumHeight = 2.0f * distance * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
         return frustumHeight;

@@ -34,7 +34,7 @@ public class InfiniteBackground : MonoBehaviour
 
         // A large starting index lets idx - 1 walk downward for a long time without going
         // negative, where % would give a negative index. With 3 prefabs, 10000 % 3 = 1.
-        var newTile = AddSprite(pos, 10000);
+        AddSprite(pos, 10000);
     }
 
     private SpriteTile AddSprite(Vector3 pos, int idx)
