@@ -54,40 +54,40 @@ public class UICoreGame : UIMenu
 		this.appController.coreGame.pauseController.Pause();
 	}
 
-	private void OnPerfect(int score, Transform scorer)
+	private void OnPerfect(int score, Transform grab)
 	{
-		SpawnBonusScore(score, scorer);
-		SpawnPerfect(scorer);
+		SpawnBonusScore(score, grab);
+		SpawnPerfect(grab);
 	}
 
-	private void SpawnBonusScore(int score, Transform scorer)
+	private void SpawnBonusScore(int score, Transform grab)
 	{
 		RectTransform rectTransform = PoolsManager.InstantiatePrefab(this.poppingScorePrefab, this.spawnContainer);
 		rectTransform.gameObject.SetActive(true);
 		rectTransform.GetComponent<TextWrapper>().text = "+" + score.ToString();
-		this.AlignToScorer(rectTransform, scorer);
+		this.AlignToGrab(rectTransform, grab);
 	}
 
-	private void SpawnPerfect(Transform scorer)
+	private void SpawnPerfect(Transform grab)
 	{
 		RectTransform rectTransform = PoolsManager.InstantiatePrefab(this.poppingPerfectPrefab, this.spawnContainer);
 		rectTransform.gameObject.SetActive(true);
-		this.AlignToScorer(rectTransform, scorer);
+		this.AlignToGrab(rectTransform, grab);
 	}
 
-	private void AlignToScorer(RectTransform transform, Transform scorer)
+	private void AlignToGrab(RectTransform rectTransform, Transform grab)
 	{
 		Vector3 deltaScreen = perfectDelta;
 		float screenRotation = perfectRotation;
 
 		// Popups to the left of x 0 mirror their offset and tilt so they lean toward the centre.
-		if (scorer.transform.position.x < 0)
+		if (grab.transform.position.x < 0)
 		{
 			deltaScreen.x *= -1;
 			screenRotation *= -1;
 		}
 
-		transform.GetComponent<UIAlignToWorldPosition>().targetPosition = scorer.transform.position + deltaScreen;
-		transform.localRotation = Quaternion.Euler(0, 0, screenRotation);
+		rectTransform.GetComponent<UIAlignToWorldPosition>().targetPosition = grab.transform.position + deltaScreen;
+		rectTransform.localRotation = Quaternion.Euler(0, 0, screenRotation);
 	}
 }
