@@ -109,10 +109,10 @@ public class CoreGameController : MonoBehaviour
         Character.gameObject.SetActive(true);
         // A pooled Character that is reused still holds the listeners of its earlier runs, so they
         // are removed before they are added again.
-        Character.onDie.RemoveListener(onCharacDie);
-        Character.onGrab.RemoveListener(onCharacGrab);
-        Character.onDie.AddListener(onCharacDie);
-        Character.onGrab.AddListener(onCharacGrab);
+        Character.onDie.RemoveListener(OnCharacDie);
+        Character.onGrab.RemoveListener(OnCharacGrab);
+        Character.onDie.AddListener(OnCharacDie);
+        Character.onGrab.AddListener(OnCharacGrab);
         
         Character.Setup(def);
 
@@ -134,7 +134,7 @@ public class CoreGameController : MonoBehaviour
         lastTimeScale = 1f;
     }
 
-    private void onCharacGrab()
+    private void OnCharacGrab()
     {
         // Game speed follows the difficulty zone of the tile last grabbed. It is stored so
         // OnGameResumed can restore it after a pause sets the scale to 0.
@@ -161,7 +161,7 @@ public class CoreGameController : MonoBehaviour
         }
     }
 
-    private void onCharacDie()
+    private void OnCharacDie()
     {
         Character.scorer.Stop();
         GameOver = true;
