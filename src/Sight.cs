@@ -61,19 +61,19 @@ public class Sight : MonoBehaviour
 	{
 		RaycastHit hit;
 		Vector3 dir = transform.up;
-		Vector3 startPoints = transform.position + dir * startSpace;
+		Vector3 startPoint = transform.position + dir * startSpace;
 
 
 		if(Physics.Raycast(transform.position, dir, out hit, 100, castLayer))
 		{
-			Vector3 dir2 = Vector3.Reflect(dir, hit.normal);
+			Vector3 reflectedDir = Vector3.Reflect(dir, hit.normal);
 
 			float hitPointDist = (transform.position - hit.point).magnitude;
 
 			// The line only bends when the wall is nearer than the current length.
 			if(hitPointDist > currentLenght)
 			{
-				SingleLine(startPoints, dir, currentLenght);
+				SingleLine(startPoint, dir, currentLenght);
 			}
 			else
 			{
@@ -82,18 +82,18 @@ public class Sight : MonoBehaviour
 				float remainingDist = currentLenght - hitPointDist;
 
 				lineRenderer.positionCount = 5;
-				lineRenderer.SetPosition(0, startPoints);
+				lineRenderer.SetPosition(0, startPoint);
 				lineRenderer.SetPosition(1, hit.point - dir * corner);
 				lineRenderer.SetPosition(2, hit.point);
-				lineRenderer.SetPosition(3, hit.point + dir2 * corner);
-				lineRenderer.SetPosition(4, hit.point + dir2 * remainingDist);
+				lineRenderer.SetPosition(3, hit.point + reflectedDir * corner);
+				lineRenderer.SetPosition(4, hit.point + reflectedDir * remainingDist);
 			}
 
 
 		}
 		else
 		{
-			SingleLine(startPoints, dir, currentLenght);
+			SingleLine(startPoint, dir, currentLenght);
 		}
 
 		if (this.validLen)
