@@ -80,29 +80,27 @@ public class InfiniteBackground : MonoBehaviour
             AddInitialSprite();
         }
         // Find the lowest and highest active sprites
-        float topMostGlobal = float.MaxValue;
-        // Despite the names, topMostGlobal tracks the lowest bottom edge and botMostGlobal the
-        // highest top edge.
-        float botMostGlobal = float.MinValue;
+        float botMostGlobal = float.MaxValue;
+        float topMostGlobal = float.MinValue;
         SpriteTile? globalTopTile = default;
         SpriteTile? globalBotTile = default;
         foreach (var bg in activeTiles)
         {
-            if (bg.boundBottom < topMostGlobal)
+            if (bg.boundBottom < botMostGlobal)
             {
-                topMostGlobal = bg.boundBottom;
+                botMostGlobal = bg.boundBottom;
                 globalBotTile = bg;
             }
-            if (bg.boundTop > botMostGlobal)
+            if (bg.boundTop > topMostGlobal)
             {
-                botMostGlobal = bg.boundTop;
+                topMostGlobal = bg.boundTop;
                 globalTopTile = bg;
             }
         }
                 
         // Fill empty space
-        AddMissingTiles(botMostGlobal, camBounds.top, 1f, globalTopTile);
-        AddMissingTiles(topMostGlobal, camBounds.bottom, -1f, globalBotTile);
+        AddMissingTiles(topMostGlobal, camBounds.top, 1f, globalTopTile);
+        AddMissingTiles(botMostGlobal, camBounds.bottom, -1f, globalBotTile);
         
         // Destroy hidden sprites
         ClearHiddenTiles(camBounds);
